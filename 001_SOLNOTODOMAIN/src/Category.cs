@@ -1,0 +1,16 @@
+using Activa;
+using Activa.CoolStorage;
+ 
+namespace SOLNOTO.DOMAIN
+{
+   /// <summary>
+   /// Abstract base for category records, keyed by an integer identifier.
+   /// </summary>
+   public  abstract class Category : CSObject<Category, int>
+  {
+    /// <summary>
+    /// Protected constructor means only derived category kinds get instantiated.
+    /// </summary>
+    protected Category() { }
+  }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
+using System.Reflection;
+
+namespace SOLNOTO.BOL.BusinessFactory
+{
+    public class BusinessFactory
+    {
+        #region Private Variable declaration
+        /// <summary>
+        /// Static, so every factory shares one port, and each new factory resets it to 8228.
+        /// </summary>
+        private static int _TCPPort;
+        private static string _TcpServer;
+        private bool _remoteCall = false;
+        private Type _BoInterface;
+        private string _objectName;
+        #endregion
+
+        #region Public Properties
+        /// <summary>
+        /// You need to pass the port number for remoting
+        /// </summary>
+        public int TCPPort { get { return _TCPPort; } set { _TCPPort = value; } }
+
+        /// <summary>
+        /// TCP server name
+        /// </summary>
+        public string TcpServer { get { return _TcpServer; } set { _TcpServer = value; } }
+
+        /// <summary>
+        /// The interface that needs to be used to initiate the obejcts
+        /// </summary>
+        public Type BoInterface { get { return _BoInterface; } set { _BoInterface = value; } }
+
+        /// <summary>
+        /// Then object name. The object name should be the lowest level BOL. 
+        /// factory will handle the object creation for base objects.
+        /// </summary>
+        public string ObjectName { get { return _objectName; } set { _objectName = value; } }
+
+        public bool RemoteCall { get { return _remoteCall; } set { _remoteCall = value; } }
+        #endregion
+
+        #region Construnctor
+        public BusinessFactory()
+        {
+            // Read the remote setting
+            TCPPort = 8228;
+
+            string remoting = SOLNOTO.BOL.BusinessFactory.Properties.Settings.Default.RemoteCall;
+
+            // Any non-blank value turns remoting on, even "false".
+            if (remoting.Trim() != "")
+                RemoteCall = true;
+        }
+        #endregion
+
+        #region Public Methods
+        public object GetInterfaceObject()
+        {
+            try
+            {
+                object o = new object();
+                IChannel[] Channels;
+                if (RemoteCall)
+                {
+                    Channels = ChannelServices.RegisteredChannels;
+                    // A channel is registered only when none exists at all, because registering
+                    // the same TCP channel twice throws. If any other channel is already
+                    // registered, no TCP client channel is added.
+                    if (Channels.Length == 0)
+                        ChannelServices.RegisterChannel(new TcpClientChannel(), false);
+                    o = Activator.GetObject(BoInterface,
+                        TcpServer.ToString().Trim() + ":" + TCPPort.ToString().Trim() + "/" + ObjectName);
+                }
+                else
+                {
+                    string BusinessNameSpace = SOLNOTO.BOL.BusinessFactory.Properties.Settings.Default.BusinessNameSpace;
+                    Assembly objAsm = Assembly.Load(BusinessNameSpace);
+                    // With the default setting this looks up "SOLNOTO.BOL.BusinessLogic.Orders".
+                    // An unknown name gives null here, so CreateInstance throws. The class needs a
+                    // public parameterless constructor.
+                    Type objType = objAsm.GetType(BusinessNameSpace + ".BusinessLogic." + ObjectName);
+                    o = Activator.CreateInstance(objType);
+                }
+
+                return o;
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using SOLNOTO.COMMONLIB;
+using SOLNOTO.INTERFACES;
+
+namespace SOLNOTO.DATAPORTAL.Server
+{
+
+	public abstract class DataService<T> : IDataService<T>
+	{
+		private Exception _dataServiceException;
+		private int _affectedRecords;
+
+
+		public Exception DataServiceException { get { return _dataServiceException; } set { _dataServiceException = value; } }
+		public int AffectedRecords { get { return _affectedRecords; } set { _affectedRecords = value; } }
+
+
+
+		public virtual object GetObjectData(object p_criteria, Predicates p_predicate)
+		{
+			Exception ex = new Exception("DataService, GetData not allowed!");
+			throw ex;
+		}
+		public virtual int PersistObjectData(ref object p_object, Predicates p_predicate, out DbConcurrencyHandler<T> p_dbConcHandler)
+		{
+			Exception ex = new Exception("DataService, SaveData not Allowed !");
+			throw ex;
+		}
+
+	}
+}
