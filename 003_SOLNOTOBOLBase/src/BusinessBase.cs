@@ -112,7 +112,7 @@ namespace SOLNOTO.BOL.Base
                 if (ValidateObjectData(changeList))
                 {
                     obj = changeList;
-                    returnValue = returnValue + DataPortal<T>.PersistObjectData(ServiceName, ref obj, p_predicate, ref p_dbConcHandler);
+                    returnValue = returnValue + DataPortal<T>.PersistObjectData(ServiceName, ref obj, p_predicate, out p_dbConcHandler);
 
                     // After a save, the baseline is rebuilt from the current list, so the next
                     // GetChanges compares against the saved state. When validation fails, the

@@ -1,11 +1,13 @@
+using System;
 using System.Collections.Generic;
 
 namespace SOLNOTO.COMMONLIB
 {
     /// <summary>
     /// Collects domain objects whose update hit a concurrency conflict; the list is created once
-    /// and is never null.
+    /// and is never null. Serializable, as the remote data portal hands it back.
     /// </summary>
+    [Serializable()]
     public class DbConcurrencyHandler<T>
     {
         //Data property

@@ -50,7 +50,7 @@ namespace SOLNOTO.BOL.BusinessLogic
         /// </summary>
         public void GetAll()
         {
-            Categories = (CSList<Category>)GetObjectData(null, Predicates.All);
+            Categories = (CSList<Category>)GetObjectData(null, Predicates.CategoriesGetAll);
 
             // The snapshot is rebuilt on each load so it holds only the categories just fetched
             // and never keeps entries from an earlier load.
@@ -93,9 +93,9 @@ namespace SOLNOTO.BOL.BusinessLogic
         /// <returns>affected rows</returns>
         public override int Persist()
         {
-            // The concurrency handler is passed by ref, so the base call may replace it, and later
+            // The concurrency handler is an out parameter, so the base call replaces it, and later
             // saves use whatever instance it leaves here.
-            base.AffectedRows = base.PersistObjectData(Predicates.Item, ref _dbConcHandler);
+            base.AffectedRows = base.PersistObjectData(Predicates.CategoriesPersist, out _dbConcHandler);
 
             return base.AffectedRows;
         }

@@ -76,14 +76,14 @@ namespace SOLNOTO.BOL.BusinessLogic
         private void IsUniqueCategoryName(string p_categoryID, string p_categoryName, int p_lineNumber)
         {
             List<string> _unique = new List<string>();
-            // The order matters: the ID comes first and the name second, as the IsNotUnique
+            // The order matters: the ID comes first and the name second, as the IsUniqueCategoryName
             // predicate receives them.
             _unique.Add(p_categoryID);
             _unique.Add(p_categoryName);
 
             // This cast assumes BusinessObject is a CategoryBL, which the CategoryBL constructor
             // sets up.
-            bool result = (bool)(base.BusinessObject as CategoryBL).GetObjectData(_unique, Predicates.IsNotUnique);
+            bool result = (bool)(base.BusinessObject as CategoryBL).GetObjectData(_unique, Predicates.IsUniqueCategoryName);
 
             // The message includes the line number and is built the same way in both branches, so
             // ClearRule can remove exactly the text that AddBrokenRule added for this line.

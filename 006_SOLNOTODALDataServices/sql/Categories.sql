@@ -1,0 +1,6 @@
+-- The Categories table that the Category class maps (SQLite).
+CREATE TABLE IF NOT EXISTS Categories (
+    CategoryID INTEGER PRIMARY KEY AUTOINCREMENT,
+    CategoryName TEXT,
+    Description TEXT
+);

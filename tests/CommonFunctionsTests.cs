@@ -1,0 +1,35 @@
+using System.Linq;
+using System.Text;
+using SOLNOTO.COMMONLIB;
+using Xunit;
+
+namespace SOLNOTO.Tests
+{
+    /// <summary>
+    /// J9-J11: the common helpers.
+    /// </summary>
+    public class CommonFunctionsTests
+    {
+        [Fact]
+        public void J9_Serialize_GivesTheXmlInA2000ByteBuffer()
+        {
+            byte[] buffer = CommonFunctions.Serialize(new ParamWrapper("CategoryName", "Beverages"));
+
+            Assert.Equal(2000, buffer.Length);
+            Assert.Contains("<ParamName>CategoryName</ParamName>", Encoding.UTF8.GetString(buffer));
+        }
+
+        [Fact]
+        public void J10_GetConfig_ReadsAppSettings()
+        {
+            Assert.Equal("hello", CommonFunctions.GetConfig("Greeting"));
+            Assert.Null(CommonFunctions.GetConfig("Missing"));
+        }
+
+        [Fact]
+        public void J11_Tokens_GivesEachTokenInOrder()
+        {
+            Assert.Equal(new[] { "a", "b", "", "c" }, new Tokens("a,b;;c", new[] { ',', ';' }).Cast<string>());
+        }
+    }
+}
