@@ -19,7 +19,7 @@ namespace SOLNOTO.Tests
             TestDatabase.Reset(TestDatabase.TestConnection);
         }
 
-        private static object MakeCategoryBL()
+        internal static object MakeCategoryBL()
         {
             BusinessFactory factory = new BusinessFactory();
             factory.BoInterface = typeof(ICategoryBL);

@@ -54,10 +54,7 @@ namespace SOLNOTO.Tests
     {
         public int[] LoadAndSave(string p_categoryName)
         {
-            BusinessFactory factory = new BusinessFactory();
-            factory.BoInterface = typeof(ICategoryBL);
-            factory.ObjectName = "CategoryBL";
-            ICategoryBL categoryBL = (ICategoryBL)factory.GetInterfaceObject();
+            ICategoryBL categoryBL = (ICategoryBL)CategoryJobsTests.MakeCategoryBL();
             categoryBL.GetAll();
             int loaded = categoryBL.Categories.Count;
 
