@@ -101,9 +101,15 @@ namespace SOLNOTO.Tests
             Category category = Category.New();
             category.CategoryName = "Produce";
             categoryBL.Categories.Add(category);
+            Category unnamed = Category.New();
+            unnamed.CategoryName = null;
+            unnamed.Description = "Fruit";
+            categoryBL.Categories.Add(unnamed);
+            // An entry may carry, after a comma, the label that its message uses.
+            ((CategoryBL)categoryBL).BusinessRuleObject.RequiredFields[1] = "Description, Category description";
 
             Assert.Equal(-1, categoryBL.Persist());
-            Assert.Equal(new[] { "Description is required [4]" }, categoryBL.BrokenRules.Cast<string>());
+            Assert.Equal(new[] { "Category description is required [4]", "CategoryName is required [5]" }, categoryBL.BrokenRules.Cast<string>());
             Assert.Equal(_seed, TestDatabase.Rows(TestDatabase.TestConnection));
         }
 
@@ -117,6 +123,11 @@ namespace SOLNOTO.Tests
             Assert.Equal(-1, categoryBL.Persist());
             Assert.Equal(new[] { "Category name : Beverages already exists [2]" }, categoryBL.BrokenRules.Cast<string>());
             Assert.Equal(_seed, TestDatabase.Rows(TestDatabase.TestConnection));
+
+            // Once the name is mended, the pending edit and removal save.
+            categoryBL.Categories[1].CategoryName = "Spices";
+            Assert.Equal(2, categoryBL.Persist());
+            Assert.Equal(new[] { "1 Beverages Soft drinks", "2 Spices Sauces" }, TestDatabase.Rows(TestDatabase.TestConnection));
         }
     }
 }

@@ -86,9 +86,9 @@ namespace SOLNOTO.BOL.Base
                 // Vòng lặp kiểm tra ngầm định đối với các thuộc tính bắt buộc phải nhập dữ liệu những nhưng vào dữ liệu chưa hợp lệ
                 foreach (string requiredProp in RequiredFields)
                 {
-                    // Lookup ignores case. Entries with no matching property are skipped without
-                    // error.
-                    PropertyDescriptor myProperty = myPropertyCollection.Find(requiredProp, true);
+                    // Lookup uses the text before the first comma and ignores case. Entries with no
+                    // matching property are skipped without error.
+                    PropertyDescriptor myProperty = myPropertyCollection.Find(requiredProp.Split(',')[0].Trim(), true);
                     if (myProperty != null)
                     {
                         // Lấy ra tên đại diện của trường tương ứng
@@ -108,19 +108,20 @@ namespace SOLNOTO.BOL.Base
 
                         string sTypeName = myProperty.PropertyType.ToString();
                         bool boolTemp;
-                        // Strings and DateTime count as missing when their text is empty. Int32
-                        // and Decimal count as missing when zero, so a real zero value is also
-                        // rejected. DBNull is always missing, and any other type is never flagged.
+                        // Strings count as missing when null or empty, DateTime when left at its
+                        // default. Int32 and Decimal count as missing when zero, so a real zero value
+                        // is also rejected. DBNull is always missing, and any other type is never
+                        // flagged.
                         switch (sTypeName.ToUpper())
                         {
                             case "SYSTEM.STRING":
-                                boolTemp = myProperty.GetValue(p_domainObject).ToString() == "";
+                                boolTemp = Convert.ToString(myProperty.GetValue(p_domainObject)) == "";
                                 break;
                             case "SYSTEM.INT32":
                                 boolTemp = int.Parse(myProperty.GetValue(p_domainObject).ToString()) == 0;
                                 break;
                             case "SYSTEM.DATETIME":
-                                boolTemp = myProperty.GetValue(p_domainObject).ToString() == "";
+                                boolTemp = (DateTime)myProperty.GetValue(p_domainObject) == DateTime.MinValue;
                                 break;
                             case "SYSTEM.DECIMAL":
                                 boolTemp = decimal.Parse(myProperty.GetValue(p_domainObject).ToString()) == 0;

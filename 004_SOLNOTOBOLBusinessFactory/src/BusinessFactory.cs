@@ -9,9 +9,9 @@ namespace SOLNOTO.BOL.BusinessFactory
     {
         #region Private Variable declaration
         /// <summary>
-        /// Static, so every factory shares one port, and each new factory resets it to 8228.
+        /// Each factory has its own port, 8228 until it is set.
         /// </summary>
-        private static int _TCPPort;
+        private int _TCPPort;
         private static string _TcpServer;
         private bool _remoteCall = false;
         private Type _BoInterface;
@@ -67,10 +67,9 @@ namespace SOLNOTO.BOL.BusinessFactory
                 if (RemoteCall)
                 {
                     Channels = ChannelServices.RegisteredChannels;
-                    // A channel is registered only when none exists at all, because registering
-                    // the same TCP channel twice throws. If any other channel is already
-                    // registered, no TCP client channel is added.
-                    if (Channels.Length == 0)
+                    // A TCP client channel is registered only when no channel named "tcp" exists,
+                    // because registering the same TCP channel twice throws.
+                    if (!Array.Exists(Channels, p_channel => p_channel.ChannelName == "tcp"))
                         ChannelServices.RegisterChannel(new TcpClientChannel(), false);
                     o = Activator.GetObject(BoInterface,
                         TcpServer.ToString().Trim() + ":" + TCPPort.ToString().Trim() + "/" + ObjectName);

@@ -52,7 +52,8 @@ namespace SOLNOTO.BOL.BusinessLogic
 
                 if (oPropDesc != null)
                 {
-                    _categoryName = oPropDesc.GetValue(p_domainObject).ToString();
+                    // A name left null is checked as "", so only the required-field rule reports it.
+                    _categoryName = Convert.ToString(oPropDesc.GetValue(p_domainObject));
                 }
                 else
                 {

@@ -11,23 +11,27 @@ namespace SOLNOTO.DATAPORTAL.Client
 	public class DataPortal<T>
 	{
 		private static SOLNOTO.DATAPORTAL.Server.DataPortal<T> _Portal;	//devra contenir une reference a un proxy au dataportal serveur.
+		private static readonly object _PortalLock = new object();	// one thread at a time makes the portal and registers its type.
 
 
 		private static SOLNOTO.DATAPORTAL.Server.DataPortal<T> Portal()
 		{
 			try
 			{
-				if (DataPortal<T>._Portal == null)
+				lock (DataPortal<T>._PortalLock)
 				{
-					// Enregistrer objet distant coté CLIENT
-					string serverDataPortal = ConfigurationManager.AppSettings["SOLNOTORemoteDataPortalServer"];
-					if (serverDataPortal != null)
+					if (DataPortal<T>._Portal == null)
 					{
-						if (serverDataPortal.Length > 0)
-							RemotingConfiguration.RegisterWellKnownClientType(typeof(SOLNOTO.DATAPORTAL.Server.DataPortal<T>), serverDataPortal);
-					}
+						// Enregistrer objet distant coté CLIENT
+						string serverDataPortal = ConfigurationManager.AppSettings["SOLNOTORemoteDataPortalServer"];
+						if (serverDataPortal != null)
+						{
+							if (serverDataPortal.Length > 0)
+								RemotingConfiguration.RegisterWellKnownClientType(typeof(SOLNOTO.DATAPORTAL.Server.DataPortal<T>), serverDataPortal);
+						}
 
-					DataPortal<T>._Portal = new SOLNOTO.DATAPORTAL.Server.DataPortal<T>();
+						DataPortal<T>._Portal = new SOLNOTO.DATAPORTAL.Server.DataPortal<T>();
+					}
 				}
 				return DataPortal<T>._Portal;
 			}
