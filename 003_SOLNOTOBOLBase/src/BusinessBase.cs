@@ -100,9 +100,11 @@ namespace SOLNOTO.BOL.Base
             {
                 object obj;
                 int returnValue = 0;
-                // Error line numbers are reset for each save attempt, so they describe only this
-                // run.
+                // Error line numbers and broken rules are reset for each save attempt, so they
+                // describe only this run and a mended record saves.
                 _lineNums.Clear();
+                if (BusinessRuleObject != null)
+                    BusinessRuleObject.ClearBrokenRules();
 
                 // Only records that differ from the baseline are checked and sent, not the whole
                 // current list.

@@ -93,8 +93,6 @@ namespace SOLNOTO.BOL.BusinessLogic
         /// <returns>affected rows</returns>
         public override int Persist()
         {
-            // Each save reports only its own broken rules, so a mended record saves.
-            BusinessRuleObject.ClearBrokenRules();
             // The concurrency handler is an out parameter, so the base call replaces it, and later
             // saves use whatever instance it leaves here.
             base.AffectedRows = base.PersistObjectData(Predicates.CategoriesPersist, out _dbConcHandler);
