@@ -8,7 +8,8 @@ using Xunit;
 namespace SOLNOTO.Tests
 {
     /// <summary>
-    /// J1-J5, in-process, and the rules that Persist rests on; each test on a fresh table.
+    /// Loading, filtering and saving categories in-process, the factory, and the rules that Persist
+    /// rests on; each test on a fresh table.
     /// </summary>
     public class CategoryJobsTests
     {
@@ -35,7 +36,7 @@ namespace SOLNOTO.Tests
         }
 
         [Fact]
-        public void J1_GetAll_LoadsEveryRowInKeyOrder()
+        public void GetAll_LoadsEveryRowInKeyOrder()
         {
             ICategoryBL categoryBL = LoadedCategoryBL();
 
@@ -43,7 +44,7 @@ namespace SOLNOTO.Tests
         }
 
         [Fact]
-        public void J2_FilterByCategoryName_GivesIndexOfFirstPrefixMatch()
+        public void FilterByCategoryName_GivesIndexOfFirstPrefixMatch()
         {
             ICategoryBL categoryBL = LoadedCategoryBL();
 
@@ -53,7 +54,7 @@ namespace SOLNOTO.Tests
         }
 
         [Fact]
-        public void J3_FilterByDescription_GivesIndexOfFirstPrefixMatch()
+        public void FilterByDescription_GivesIndexOfFirstPrefixMatch()
         {
             ICategoryBL categoryBL = LoadedCategoryBL();
 
@@ -62,7 +63,7 @@ namespace SOLNOTO.Tests
         }
 
         [Fact]
-        public void J4_Persist_WritesANewCategory()
+        public void Persist_WritesANewCategory()
         {
             ICategoryBL categoryBL = LoadedCategoryBL();
             Category category = Category.New();
@@ -76,7 +77,7 @@ namespace SOLNOTO.Tests
         }
 
         [Fact]
-        public void J5_Factory_MakesCategoryBLInProcess()
+        public void Factory_MakesCategoryBLInProcess()
         {
             Assert.IsType<CategoryBL>(MakeCategoryBL());
         }

@@ -6,12 +6,12 @@ using Xunit;
 namespace SOLNOTO.Tests
 {
     /// <summary>
-    /// J9-J11: the common helpers.
+    /// The common helpers.
     /// </summary>
     public class CommonFunctionsTests
     {
         [Fact]
-        public void J9_Serialize_GivesTheXmlInA2000ByteBuffer()
+        public void Serialize_GivesTheXmlInA2000ByteBuffer()
         {
             byte[] buffer = CommonFunctions.Serialize(new ParamWrapper("CategoryName", "Beverages"));
 
@@ -20,14 +20,14 @@ namespace SOLNOTO.Tests
         }
 
         [Fact]
-        public void J10_GetConfig_ReadsAppSettings()
+        public void GetConfig_ReadsAppSettings()
         {
             Assert.Equal("hello", CommonFunctions.GetConfig("Greeting"));
             Assert.Null(CommonFunctions.GetConfig("Missing"));
         }
 
         [Fact]
-        public void J11_Tokens_GivesEachTokenInOrder()
+        public void Tokens_GivesEachTokenInOrder()
         {
             Assert.Equal(new[] { "a", "b", "", "c" }, new Tokens("a,b;;c", new[] { ',', ';' }).Cast<string>());
         }

@@ -77,7 +77,7 @@ namespace SOLNOTO.Tests
         }
 
         [Fact]
-        public void J6_RemoteCategoryBL_LoadsFiltersAndSavesInTheServer()
+        public void RemoteCategoryBL_LoadsFiltersAndSavesInTheServer()
         {
             BusinessFactory factory = new BusinessFactory();
             factory.RemoteCall = true;
@@ -103,7 +103,7 @@ namespace SOLNOTO.Tests
         }
 
         [Fact]
-        public void J7_RemoteDataPortal_LoadsAndSavesThroughTheServer()
+        public void RemoteDataPortal_LoadsAndSavesThroughTheServer()
         {
             string config = Path.Combine(_server.Folder, "client.config");
             File.WriteAllText(config, "<configuration><appSettings><add key=\"SOLNOTORemoteDataPortalServer\" value=\"tcp://localhost:8228/DataPortal\" /></appSettings></configuration>");
