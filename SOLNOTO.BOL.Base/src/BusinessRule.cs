@@ -139,10 +139,10 @@ namespace SOLNOTO.BOL.Base
                             // The message reads "label, resource text, [line]". For example, "Item
                             // code <REQUIREDFIELD text> [3]". ClearRule must build exactly the
                             // same text to remove it.
-                            AddBrokenRule(string.Format("{0} {1} [{2}]", requiredSqlField.ToString(), ResourceParser.GetResourceString("REQUIREDFIELD", "rsMsg"), p_lineNumber));
+                            AddBrokenRule(string.Format("{0} {1} [{2}]", requiredSqlField, ResourceParser.GetResourceString("REQUIREDFIELD", "rsMsg"), p_lineNumber));
                         }
                         else
-                            ClearRule(string.Format("{0} {1} [{2}]", requiredSqlField.ToString(), ResourceParser.GetResourceString("REQUIREDFIELD", "rsMsg"), p_lineNumber));
+                            ClearRule(string.Format("{0} {1} [{2}]", requiredSqlField, ResourceParser.GetResourceString("REQUIREDFIELD", "rsMsg"), p_lineNumber));
                     }
                 }
 

@@ -62,7 +62,7 @@ namespace SOLNOTO.BOL.BusinessFactory
         {
             try
             {
-                object o = new object();
+                object o;
                 IChannel[] Channels;
                 if (RemoteCall)
                 {
@@ -72,7 +72,7 @@ namespace SOLNOTO.BOL.BusinessFactory
                     if (!Array.Exists(Channels, p_channel => p_channel.ChannelName == "tcp"))
                         ChannelServices.RegisterChannel(new TcpClientChannel(), false);
                     o = Activator.GetObject(BoInterface,
-                        TcpServer.ToString().Trim() + ":" + TCPPort.ToString().Trim() + "/" + ObjectName);
+                        TcpServer.Trim() + ":" + TCPPort + "/" + ObjectName);
                 }
                 else
                 {

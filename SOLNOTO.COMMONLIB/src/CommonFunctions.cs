@@ -27,7 +27,7 @@ namespace SOLNOTO.COMMONLIB
                 XmlSerializer o_serializer = new XmlSerializer(p_obj.GetType());
                 o_serializer.Serialize(o_memory_stream, p_obj);
                 o_memory_stream.Seek(0, SeekOrigin.Begin);
-                o_memory_stream.Read(by_bin_file, 0, 2000);
+                o_memory_stream.Read(by_bin_file, 0, by_bin_file.Length);
                 o_memory_stream.Close();
                 return by_bin_file;
             }

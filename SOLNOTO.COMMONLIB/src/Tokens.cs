@@ -80,8 +80,7 @@ namespace SOLNOTO.COMMONLIB
                     // Rethrows with the method signature appended to the message, which drops the
                     // original exception type and stack.
                     string methodInfo = MethodBase.GetCurrentMethod().ToString();
-                    Exception new_exc = new Exception(exc.Message + "\r\n" + methodInfo);
-                    throw new_exc;
+                    throw new Exception(exc.Message + "\r\n" + methodInfo);
                 }
             }
         }

@@ -54,8 +54,7 @@ namespace SOLNOTO.DAL.DataServices
                         return IsUniqueCategoryName((List<string>)p_criteria);
 
                     default:
-                        Exception ex = new Exception(String.Format("{0} [{1}]", ResourceParser.GetResourceString("INVALIDPREDICATE", "rsErr"), p_predicate));
-                        throw ex;
+                        throw new Exception(String.Format("{0} [{1}]", ResourceParser.GetResourceString("INVALIDPREDICATE", "rsErr"), p_predicate));
                 }
             }
             catch (Exception ex)

@@ -18,13 +18,11 @@ namespace SOLNOTO.DATAPORTAL.Server
 
 		public virtual object GetObjectData(object p_criteria, Predicates p_predicate)
 		{
-			Exception ex = new Exception("DataService, GetData not allowed!");
-			throw ex;
+			throw new Exception("DataService, GetData not allowed!");
 		}
 		public virtual int PersistObjectData(ref object p_object, Predicates p_predicate, out DbConcurrencyHandler<T> p_dbConcHandler)
 		{
-			Exception ex = new Exception("DataService, SaveData not Allowed !");
-			throw ex;
+			throw new Exception("DataService, SaveData not Allowed !");
 		}
 
 	}
