@@ -120,8 +120,8 @@ namespace SOLNOTO.BOL.Base
                     // GetChanges compares against the saved state. When validation fails, the
                     // baseline is kept and the changes stay pending.
                     _originalObjectList.Clear();
-                    foreach (T obj1 in _currentObjectList)
-                        _originalObjectList.Add(obj1);
+                    foreach (T currentObject in _currentObjectList)
+                        _originalObjectList.Add(currentObject);
                 }
                 else
                     returnValue = -1;

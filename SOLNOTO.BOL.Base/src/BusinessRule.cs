@@ -92,22 +92,22 @@ namespace SOLNOTO.BOL.Base
                     if (myProperty != null)
                     {
                         // Lấy ra tên đại diện của trường tương ứng
-                        string requiredSqlField = "";
+                        string requiredFieldLabel = "";
                         // Text after the first comma is the label. For example, "Code, Item code"
                         // gives "Item code". An entry with no comma, or one that starts with a
                         // comma, uses the whole entry.
                         int position = requiredProp.IndexOf(",");
                         if (position > 0)
                         {
-                            requiredSqlField = requiredProp.Substring(position + 1).Trim();
+                            requiredFieldLabel = requiredProp.Substring(position + 1).Trim();
                         }
                         else
                         {
-                            requiredSqlField = requiredProp;
+                            requiredFieldLabel = requiredProp;
                         }
 
                         string sTypeName = myProperty.PropertyType.ToString();
-                        bool boolTemp;
+                        bool isMissing;
                         // Strings count as missing when null or empty, DateTime when left at its
                         // default. Int32 and Decimal count as missing when zero, so a real zero value
                         // is also rejected. DBNull is always missing, and any other type is never
@@ -115,34 +115,34 @@ namespace SOLNOTO.BOL.Base
                         switch (sTypeName.ToUpper())
                         {
                             case "SYSTEM.STRING":
-                                boolTemp = Convert.ToString(myProperty.GetValue(p_domainObject)) == "";
+                                isMissing = Convert.ToString(myProperty.GetValue(p_domainObject)) == "";
                                 break;
                             case "SYSTEM.INT32":
-                                boolTemp = int.Parse(myProperty.GetValue(p_domainObject).ToString()) == 0;
+                                isMissing = int.Parse(myProperty.GetValue(p_domainObject).ToString()) == 0;
                                 break;
                             case "SYSTEM.DATETIME":
-                                boolTemp = (DateTime)myProperty.GetValue(p_domainObject) == DateTime.MinValue;
+                                isMissing = (DateTime)myProperty.GetValue(p_domainObject) == DateTime.MinValue;
                                 break;
                             case "SYSTEM.DECIMAL":
-                                boolTemp = decimal.Parse(myProperty.GetValue(p_domainObject).ToString()) == 0;
+                                isMissing = decimal.Parse(myProperty.GetValue(p_domainObject).ToString()) == 0;
                                 break;
                             case "SYSTEM.DBNULL":
-                                boolTemp = true;
+                                isMissing = true;
                                 break;
                             default:
-                                boolTemp = false;
+                                isMissing = false;
                                 break;
                         }
 
-                        if (boolTemp)
+                        if (isMissing)
                         {
                             // The message reads "label, resource text, [line]". For example, "Item
                             // code <REQUIREDFIELD text> [3]". ClearRule must build exactly the
                             // same text to remove it.
-                            AddBrokenRule(string.Format("{0} {1} [{2}]", requiredSqlField, ResourceParser.GetResourceString("REQUIREDFIELD", "rsMsg"), p_lineNumber));
+                            AddBrokenRule(string.Format("{0} {1} [{2}]", requiredFieldLabel, ResourceParser.GetResourceString("REQUIREDFIELD", "rsMsg"), p_lineNumber));
                         }
                         else
-                            ClearRule(string.Format("{0} {1} [{2}]", requiredSqlField, ResourceParser.GetResourceString("REQUIREDFIELD", "rsMsg"), p_lineNumber));
+                            ClearRule(string.Format("{0} {1} [{2}]", requiredFieldLabel, ResourceParser.GetResourceString("REQUIREDFIELD", "rsMsg"), p_lineNumber));
                     }
                 }
 

@@ -62,7 +62,7 @@ namespace SOLNOTO.BOL.BusinessFactory
         {
             try
             {
-                object o;
+                object businessObject;
                 IChannel[] Channels;
                 if (RemoteCall)
                 {
@@ -71,21 +71,22 @@ namespace SOLNOTO.BOL.BusinessFactory
                     // because registering the same TCP channel twice throws.
                     if (!Array.Exists(Channels, p_channel => p_channel.ChannelName == "tcp"))
                         ChannelServices.RegisterChannel(new TcpClientChannel(), false);
-                    o = Activator.GetObject(BoInterface,
+                    businessObject = Activator.GetObject(BoInterface,
                         TcpServer.Trim() + ":" + TCPPort + "/" + ObjectName);
                 }
                 else
                 {
                     string BusinessNameSpace = SOLNOTO.BOL.BusinessFactory.Properties.Settings.Default.BusinessNameSpace;
                     Assembly objAsm = Assembly.Load(BusinessNameSpace);
-                    // With the default setting this looks up "SOLNOTO.BOL.BusinessLogic.Orders".
+                    // With the default setting and ObjectName "CategoryBL" this looks up
+                    // "SOLNOTO.BOL.BusinessLogic.CategoryBL".
                     // An unknown name gives null here, so CreateInstance throws. The class needs a
                     // public parameterless constructor.
                     Type objType = objAsm.GetType(BusinessNameSpace + ".BusinessLogic." + ObjectName);
-                    o = Activator.CreateInstance(objType);
+                    businessObject = Activator.CreateInstance(objType);
                 }
 
-                return o;
+                return businessObject;
             }
             catch (Exception ex)
             {
